@@ -239,7 +239,7 @@ public class CharacterPage : BasePage {
 			break;
 		case Button.kUpgradeCharacter:
 			nSound = 55;
-			RootSence.instance.SwitchPage(RootSence.PageKey.Upgrade);
+			UpgradeCharacter();
 			break;
 		case Button.kUnlcokCharacter:
 			UnlockCharacter();

@@ -506,10 +506,14 @@ namespace SenceSystem
                     break;
 
                 case "Button_Att":
-                    // This plays no sound whether the purchase succeeded or not, unlike the other
-                    // buff buttons.
-                    nSound = -1;
-                    this.PayBuff(0);
+                    if (this.PayBuff(0))
+                    {
+                        nSound = 0x38;
+                    }
+                    else
+                    {
+                        nSound = -1;
+                    }
                     break;
 
                 case "Button_Spe":
