@@ -85,7 +85,7 @@ public static class Player {
 	/// </summary>
 	public static List<string> Show () {
 		Dictionary<string, int> names = new Dictionary<string, int>();
-		foreach (Transform trans in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+		foreach (Transform trans in UnityEngine.Object.FindObjectsOfType<Transform>(true)) {
 			names[trans.name] = names.ContainsKey(trans.name) ? names[trans.name] + 1 : 1;
 		}
 		List<string> lines = new List<string>();

@@ -67,7 +67,7 @@ public static class Scenes {
 		}
 		RootSence root = Add<RootSence>("RootSence", null);
 		root.m_AchievementTips = achievementTips;
-		root.m_Pages = new BasePage[] {character, Page<BasePage>("Upgrade"), Page<BasePage>("AchievementPage"), email
+		root.m_Pages = new BasePage[] {character, Page<BasePage>("Upgrade"), Page<BasePage>("Achievement"), email
 			, Page<BasePage>("Aura"), Page<BasePage>("Shop"), options};
 		for (int i = 1; i < root.m_Pages.Length; i++) {
 			root.m_Pages[i].gameObject.SetActive(false);

@@ -14,12 +14,13 @@ public class Object {
 	}
 
 	/// <summary>
-	/// The components of type T on the active objects of the current scene, in scene order.
+	/// The components of type T on the objects of the current scene, in scene order; inactive
+	/// objects only when asked.
 	/// </summary>
-	public static T[] FindObjectsOfType<T> () where T : Object {
+	public static T[] FindObjectsOfType<T> (bool includeInactive = false) where T : Object {
 		List<T> found = new List<T>();
 		foreach (GameObject go in GameObject.s_Scene) {
-			if (go.activeInHierarchy) {
+			if (includeInactive || go.activeInHierarchy) {
 				go.Collect(found, false);
 			}
 		}
