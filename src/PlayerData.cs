@@ -29,7 +29,8 @@ public class PlayerData {
 		}
 
 		public enum Identity {
-			UpgradeCharacter = 1
+			UpgradeCharacter = 1,
+			Resurrection = 10
 		}
 
 		public int state;

@@ -139,10 +139,6 @@ public class GameObject : Object {
 		SendMessage(methodName, null, options);
 	}
 
-	public void SendMessage (string methodName) {
-		SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-	}
-
 	internal void Attach (Component component) {
 		component.m_GameObject = this;
 		m_Components.Add(component);
