@@ -47,9 +47,7 @@ public static class Scenes {
 		character.m_KillsState = Row("KillsState", goCharacter, 6);
 		UILabel expLabel = Add<UILabel>("ExpLabel", goCharacter);
 		EventDelegate.Add(Fade(expLabel).onFinished, delegate {character.OnTweenEvent(expLabel.gameObject);});
-		TweenPosition tp = expLabel.gameObject.AddComponent<TweenPosition>();
-		tp.to = new Vector3(0, 50, 0);
-		tp.enabled = false;
+		Move(expLabel, 50);
 		GameObject goHeroGrid = Make("HeroGrid", goCharacter);
 		for (int i = 0; i < Common.Globe.g_HunterIdentity.Length; i++) {
 			int nIndex = i;
@@ -93,9 +91,7 @@ public static class Scenes {
 			Add<UILabel>(szLabel, goBuffCoin);
 		}
 		foreach (string szLabel in new string[] {"Buff_Tips_Attack", "Buff_Tips_AttackSpeed", "Buff_Tips_Defense", "Buff_Tips_Cure", "Buff_Tips_Move"}) {
-			TweenPosition tip = Add<UILabel>(szLabel, goRoot).gameObject.AddComponent<TweenPosition>();
-			tip.to = new Vector3(0, 40, 0);
-			tip.enabled = false;
+			Move(Add<UILabel>(szLabel, goRoot), 40);
 		}
 		GameObject.Find("Buff_Tips_Move").GetComponent<UILabel>().text = "Speed up";
 		Fade(Add<UILabel>("PrepareSenceQuit", goRoot));
@@ -175,6 +171,15 @@ public static class Scenes {
 			Add<UISprite>(szName + "_" + i, go);
 		}
 		return go;
+	}
+
+	/// <summary>
+	/// A move up by fHeight that has not started.
+	/// </summary>
+	private static void Move (UIWidget widget, float fHeight) {
+		TweenPosition tp = widget.gameObject.AddComponent<TweenPosition>();
+		tp.to = new Vector3(0, fHeight, 0);
+		tp.enabled = false;
 	}
 
 	/// <summary>

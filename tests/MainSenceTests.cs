@@ -51,9 +51,10 @@ public class MainSenceTests : SenceTest {
 
 		Assert.Contains("AchievementTips \"The Ranger joins\"", Screen());
 		Assert.Contains("CoinLabel \"500\"", Screen());
-		Assert.Equal(500, Saved().coin);
-		Assert.Equal(0, Saved().hunterData[1].block);
-		Assert.Equal("ACH_RANGER", Saved().achievementData[1].code);
+		PlayerData saved = Saved();
+		Assert.Equal(500, saved.coin);
+		Assert.Equal(0, saved.hunterData[1].block);
+		Assert.Equal("ACH_RANGER", saved.achievementData[1].code);
 	}
 
 	[Fact]
@@ -79,9 +80,10 @@ public class MainSenceTests : SenceTest {
 
 		Assert.Equal(new string[] {"s63"}, Sounds().ToArray());
 		Assert.Contains("CharacterLevel sprite 166", Screen());
-		Assert.Equal(1, Saved().hunterData[0].level);
-		Assert.Equal(0, Saved().hunterData[0].exp);
-		Assert.Equal(440, Saved().coin);
+		PlayerData saved = Saved();
+		Assert.Equal(1, saved.hunterData[0].level);
+		Assert.Equal(0, saved.hunterData[0].exp);
+		Assert.Equal(440, saved.coin);
 	}
 
 	[Fact]
@@ -94,9 +96,10 @@ public class MainSenceTests : SenceTest {
 		Do("frames 60");
 
 		Assert.DoesNotContain("Character_BG", Screen());
-		Assert.Equal(1, Saved().hunterData[0].level);
-		Assert.Equal(30, Saved().hunterData[0].exp);
-		Assert.Equal(0, Saved().missionData.totalExp);
+		PlayerData saved = Saved();
+		Assert.Equal(1, saved.hunterData[0].level);
+		Assert.Equal(30, saved.hunterData[0].exp);
+		Assert.Equal(0, saved.missionData.totalExp);
 	}
 
 	[Fact]
@@ -111,11 +114,12 @@ public class MainSenceTests : SenceTest {
 		Do("frames 90");
 
 		Assert.Equal(new string[] {"s63"}, Sounds().ToArray());
-		Assert.Equal(2, Saved().hunterData[0].level);
-		Assert.Equal(700, Saved().hunterData[0].exp);
+		PlayerData saved = Saved();
+		Assert.Equal(2, saved.hunterData[0].level);
+		Assert.Equal(700, saved.hunterData[0].exp);
 		Assert.Contains("MaxLevel sprite MAX", Screen());
 		Assert.DoesNotContain("UpgradeCharacterBtn", Screen());
-		Assert.Contains(3, Saved().achievementData.Keys);
+		Assert.Contains(3, saved.achievementData.Keys);
 	}
 
 	[Fact]

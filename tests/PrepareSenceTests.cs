@@ -149,10 +149,11 @@ public class PrepareSenceTests : SenceTest {
 		Do("click Button_Att", "click Button_AddHunter", "click Button_Mission", "click Button_Play");
 
 		Assert.Equal(Globe.s_SnakeSence, Application.loadedLevelName);
-		Assert.Equal(2150, Saved().coin);
-		Assert.Equal(1, Saved().numPayBuff);
-		Assert.Equal(2, Saved().missionData.missionNums);
-		Assert.Equal(2, Saved().missionData.characterList.Count);
+		PlayerData saved = Saved();
+		Assert.Equal(2150, saved.coin);
+		Assert.Equal(1, saved.numPayBuff);
+		Assert.Equal(2, saved.missionData.missionNums);
+		Assert.Equal(2, saved.missionData.characterList.Count);
 	}
 
 	[Fact]
