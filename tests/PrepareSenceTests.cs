@@ -61,6 +61,16 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
+	public void P1_MissionZero_LoadsWithTheFirstBackgroundAndNoDefenseBuff () {
+		player.missionData.characterList.Add(101);
+		Player.Load(Globe.s_PrepareSence);
+		Do("frames 1");
+
+		Shown("Background texture Z-Texture/BG_PIC1", "State_Mission_0 sprite 0");
+		Assert.DoesNotContain(Screen(), szLine => szLine.StartsWith("Button_Def"));
+	}
+
+	[Fact]
 	public void CheckAchievement_EqualOrAtLeastTarget_AwardsOnce () {
 		List<int> awarded = new List<int>();
 		player.CheckAchievement(1, 202, awarded.Add, true);

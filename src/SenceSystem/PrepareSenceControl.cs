@@ -594,9 +594,9 @@ namespace SenceSystem
         {
             PlayerData instance = PlayerData.instance;
             GameObject gameObject = null;
-            // The background cycles through s_SpaceIdentity by mission number. missionNums is
-            // treated as 1-based, which assumes it is at least 1 here.
-            int index = SnakeSence.Context.s_SpaceIdentity[(instance.missionData.missionNums - 1) % SnakeSence.Context.s_SpaceIdentity.Length];
+            // The background cycles through s_SpaceIdentity by mission number, from mission 1.
+            // Mission 0 shows the same background as mission 1.
+            int index = SnakeSence.Context.s_SpaceIdentity[Math.Max(instance.missionData.missionNums - 1, 0) % SnakeSence.Context.s_SpaceIdentity.Length];
             gameObject = GameObject.Find("canvas_bg");
             foreach (UITexture texture in gameObject.GetComponentsInChildren<UITexture>())
             {
