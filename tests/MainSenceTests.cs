@@ -5,7 +5,7 @@ using Xunit;
 
 public class MainSenceTests : SenceTest {
 	[Fact]
-	public void M1_Start_ShowsTheSavedHero () {
+	public void Start_ShowsTheSavedHero () {
 		player.coin = 800;
 		player.m_SelectIndex = 1;
 		Unlock(2);
@@ -24,7 +24,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M1_StarsAreHalvedAndKillsCapped () {
+	public void StarsAreHalvedAndKillsCapped () {
 		player.hunterData[0].killed = 1000000;
 		Player.Load(Globe.s_MainSence);
 
@@ -33,7 +33,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M2_PickLockedHero_ShowsLockAndPrice () {
+	public void PickLockedHero_ShowsLockAndPrice () {
 		Player.Load(Globe.s_MainSence);
 		Do("click Hero2");
 
@@ -44,7 +44,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M3_Unlock_PaysSavesAndShowsTheTip () {
+	public void Unlock_PaysSavesAndShowsTheTip () {
 		player.coin = 1500;
 		Player.Load(Globe.s_MainSence);
 		Do("click Hero1", "click UnlcokCharacterBtn", "frames 1");
@@ -58,7 +58,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M3_UnlockWithTooFewCoins_OpensTheStore () {
+	public void UnlockWithTooFewCoins_OpensTheStore () {
 		player.coin = 999;
 		Player.Load(Globe.s_MainSence);
 		Do("click Hero1", "click UnlcokCharacterBtn");
@@ -69,7 +69,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M4_Upgrade_BuysTheMissingExperience () {
+	public void Upgrade_BuysTheMissingExperience () {
 		player.coin = 500;
 		player.hunterData[0].exp = 40;
 		Player.Load(Globe.s_MainSence);
@@ -87,7 +87,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M5_ExperienceFromARun_IsCountedOntoTheHero () {
+	public void ExperienceFromARun_IsCountedOntoTheHero () {
 		player.missionData.totalExp = 130;
 		Player.Load(Globe.s_MainSence);
 		Do("frames 3");
@@ -103,7 +103,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M5_ExperienceSteps_StopAtEachLevelAndPassTheMaxLevel () {
+	public void ExperienceSteps_StopAtEachLevelAndPassTheMaxLevel () {
 		player.missionData.totalExp = 1000;
 		Player.Load(Globe.s_MainSence);
 		for (int i = 0; i < 30 && !Sounds().Contains("s63"); i++) {
@@ -123,7 +123,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M6_Play_StartsANewRun () {
+	public void Play_StartsANewRun () {
 		Unlock(2);
 		player.m_SelectIndex = 1;
 		player.auraData[0].level = 1;
@@ -144,7 +144,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M7_PageButtons_SwitchPagesWithTheirSounds () {
+	public void PageButtons_SwitchPagesWithTheirSounds () {
 		player.hunterData[0].level = 2;
 		string[][] steps = {
 			new string[] {"EmailButton", "EmailPage", "s55"}, new string[] {"EmailBack", "CharacterPage", "s56"},
@@ -164,7 +164,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M8_MailPage_LoadsItsLogo () {
+	public void MailPage_LoadsItsLogo () {
 		Player.Load(Globe.s_MainSence);
 		Do("click EmailButton");
 
@@ -172,7 +172,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M9_Sliders_SetAndKeepTheVolumes () {
+	public void Sliders_SetAndKeepTheVolumes () {
 		Player.Load(Globe.s_MainSence);
 		Do("click OptionsButton", "slide MusicSlider 0.3", "slide SoundSlider 0.6");
 		Assert.Equal(0.3f, SoundManager.Instance.GetComponent<AudioSource>().volume);
@@ -185,7 +185,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M9_TutorialAndRestore () {
+	public void TutorialAndRestore () {
 		Store.restoredCoin = 700;
 		player.coin = 50;
 		Player.Load(Globe.s_MainSence);
@@ -202,7 +202,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M10_GameService_NotSignedInShowsTheTip () {
+	public void GameService_NotSignedInShowsTheTip () {
 		Player.Load(Globe.s_MainSence);
 		Do("click IOS_GameCenterButton");
 
@@ -210,7 +210,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M10_OpenXLive_ReportsCompletedAchievements () {
+	public void OpenXLive_ReportsCompletedAchievements () {
 		Globe.s_CurrentPlatform = Globe.Platform.OpenXLive;
 		GameService.signedIn = true;
 		player.CheckAchievement(10, 1, delegate {}, false);
@@ -225,7 +225,7 @@ public class MainSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void M11_Store_UnpaidBuyKeepsTheCoinsAndCloseShutsIt () {
+	public void Store_UnpaidBuyKeepsTheCoinsAndCloseShutsIt () {
 		player.coin = 100;
 		Player.Load(Globe.s_MainSence);
 		Do("click Hero1", "click UnlcokCharacterBtn");

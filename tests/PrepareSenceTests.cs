@@ -34,7 +34,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P1_Load_ShowsTheRunAndChecksResurrections () {
+	public void Load_ShowsTheRunAndChecksResurrections () {
 		player.maxMissionComplete = 11;
 		player.numResurrection = 1;
 		StartRun(2345, 2);
@@ -49,19 +49,19 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P1_PartyRunsGiveAuraLevels () {
+	public void PartyRunsGiveAuraLevels () {
 		LoadRun(1, 201, 202, 203, 101, 101, 202, 203);
 		Assert.Equal(new int[] {1, 2, 0, 0}, AuraLevels());
 	}
 
 	[Fact]
-	public void P1_PartyIsLaidOutAndFadedPastMinCharacters () {
+	public void PartyIsLaidOutAndFadedPastMinCharacters () {
 		LoadRun(2, 101, 201, 301);
 		Shown("Debut1 at x 0.9 alpha 1", "Debut2 at x 0.3 alpha 1", "Debut3 at x -0.3 alpha 0.6");
 	}
 
 	[Fact]
-	public void P1_MissionZero_LoadsWithTheFirstBackgroundAndNoDefenseBuff () {
+	public void MissionZero_LoadsWithTheFirstBackgroundAndNoDefenseBuff () {
 		player.missionData.characterList.Add(101);
 		Player.Load(Globe.s_PrepareSence);
 		Do("frames 1");
@@ -81,7 +81,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P2_AddHunter_PaysAndFillsTheParty () {
+	public void AddHunter_PaysAndFillsTheParty () {
 		StartRun(300, 3);
 		Do("click Button_AddHunter");
 		Shown("State_Coin \"200\"", "State_Characters \"2 / 3\"", "AddHeroCoin \"200\"");
@@ -94,7 +94,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P2_AddHunterWithTooFewCoins_AsksForTheShortfall () {
+	public void AddHunterWithTooFewCoins_AsksForTheShortfall () {
 		StartRun(250, 3);
 		Do("click Button_AddHunter", "click Button_AddHunter");
 
@@ -103,7 +103,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P3_Buffs_BuyRaiseThePriceAndRefundTheLastPrice () {
+	public void Buffs_BuyRaiseThePriceAndRefundTheLastPrice () {
 		StartRun(3000, 1);
 		Do("click Button_Att");
 		Assert.Equal(new string[] {"s56"}, Sounds().ToArray());
@@ -119,7 +119,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P3_BuffWithTooFewCoins_AsksForTheShortfall () {
+	public void BuffWithTooFewCoins_AsksForTheShortfall () {
 		StartRun(1200, 1);
 		Do("click Button_Att");
 		Sounds();
@@ -131,7 +131,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P4_MissionSkip_UpToTheOneAfterTheHighestCompleted () {
+	public void MissionSkip_UpToTheOneAfterTheHighestCompleted () {
 		player.maxMissionComplete = 2;
 		StartRun(1000, 1);
 		Do("click Button_Mission");
@@ -143,7 +143,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P4_MissionSkipWithTooFewCoins_OpensTheStore () {
+	public void MissionSkipWithTooFewCoins_OpensTheStore () {
 		player.maxMissionComplete = 2;
 		StartRun(100, 1);
 		Do("click Button_Mission");
@@ -153,7 +153,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P5_Play_PaysTheQueuedCostsAndLoadsTheGame () {
+	public void Play_PaysTheQueuedCostsAndLoadsTheGame () {
 		player.maxMissionComplete = 5;
 		StartRun(3000, 2);
 		Do("click Button_Att", "click Button_AddHunter", "click Button_Mission", "click Button_Play");
@@ -167,7 +167,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P6_BackKey_ClosesTheStoreThenLeavesAFreshRun () {
+	public void BackKey_ClosesTheStoreThenLeavesAFreshRun () {
 		StartRun(0, 1);
 		Do("click Button_Att", "key escape", "frames 1");
 		Assert.DoesNotContain("StoreBuy", Screen());
@@ -177,7 +177,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P6_BackKey_AsksTwiceOnAnOngoingRun () {
+	public void BackKey_AsksTwiceOnAnOngoingRun () {
 		LoadRun(1, 101);
 		Do("key escape", "frames 1");
 		Assert.Contains(Screen(), szLine => szLine.StartsWith("PrepareSenceQuit \"Press back again to quit\""));
@@ -188,7 +188,7 @@ public class PrepareSenceTests : SenceTest {
 	}
 
 	[Fact]
-	public void P7_StorePurchase_CreditsOnlyWhenPaid () {
+	public void StorePurchase_CreditsOnlyWhenPaid () {
 		StartRun(100, 1);
 		Do("click Button_Att", "click StoreBuy");
 		Assert.Equal(100, player.coin);
