@@ -126,7 +126,7 @@ namespace SenceSystem
                 // Undoing a purchase refunds the price of the last buff bought. With two bought,
                 // the count drops to 1, the price becomes 500 + 1*500 = 1000, and 1000 comes back
                 // off the pending spend.
-                this.m_nBuffCoin = 500 + (this.m_nPayNumBuff * 500);
+                this.m_nBuffCoin = kPayBuffCoin + (this.m_nPayNumBuff * kIncPayBuffCoin);
                 this.m_nPayCoin -= this.m_nBuffCoin;
                 instance.missionData.payBuff[nIndex] = false;
                 this.RefreshBuff(nIndex);
@@ -147,7 +147,7 @@ namespace SenceSystem
             this.m_nPayNumBuff++;
             // Each buff held raises the next price by 500: 500 for the first, 1000 for the second,
             // 1500 for the third.
-            this.m_nBuffCoin = 500 + (this.m_nPayNumBuff * 500);
+            this.m_nBuffCoin = kPayBuffCoin + (this.m_nPayNumBuff * kIncPayBuffCoin);
             instance.missionData.payBuff[nIndex] = true;
             this.RefreshBuff(nIndex);
             this.ResetAuraData();
@@ -293,27 +293,27 @@ namespace SenceSystem
             float num2 = 0f;
             if ((num >> 1) > 0)
             {
-                num2 = ((num >> 1) * 0.6f) + (((num % 2) * 0.5f) * 0.6f);
+                num2 = ((num >> 1) * kCharacterSpace) + (((num % 2) * 0.5f) * kCharacterSpace);
             }
             PlayerData.MissionData missionData = PlayerData.instance.missionData;
             for (int i = 0; i < num; i++)
             {
                 Transform child = this.m_CanvasHunetr.GetChild(i);
-                child.localPosition = new Vector3(num2 - (i * 0.6f), 0f, 0f);
+                child.localPosition = new Vector3(num2 - (i * kCharacterSpace), 0f, 0f);
                 SpriteRenderer componentInChildren = child.gameObject.GetComponentInChildren<SpriteRenderer>();
                 if (componentInChildren != null)
                 {
                     Color color = componentInChildren.color;
                     // Members at index minCharacters or higher are drawn faded at 0.6 alpha.
                     // Members below that index are drawn opaque.
-                    color.a = (i >= missionData.minCharacters) ? 0.6f : 1f;
+                    color.a = (i >= missionData.minCharacters) ? kCharacterAlpha : 1f;
                     componentInChildren.color = color;
                 }
                 // Only the slot chosen by the Add Hunter button plays the appear effect. The index
                 // is then reset so that later layouts don't replay it.
                 if (i == this.m_nAppearAnimation)
                 {
-                    UnityEngine.Object obj2 = RezManager.instance.LoadResource("Z-Prefabs/item/PrepareAppearAnimation", typeof(GameObject));
+                    UnityEngine.Object obj2 = RezManager.instance.LoadResource(kAppearAnimation, typeof(GameObject));
                     if (obj2 != null)
                     {
                         GameObject obj3 = UnityEngine.Object.Instantiate(obj2) as GameObject;
@@ -342,13 +342,13 @@ namespace SenceSystem
             // Clearing the flag from here on lets aura gains show their tips.
             this.m_bLoading = false;
             this.m_AchievementTips.isRunning = true;
-            PlayerData.instance.CheckAchievement(10, PlayerData.instance.numResurrection, new PlayerData.IntDelegate(this.m_AchievementTips.AddNewAchievement), false);
+            PlayerData.instance.CheckAchievement((int)PlayerData.AchievementData.Identity.Resurrection, PlayerData.instance.numResurrection, new PlayerData.IntDelegate(this.m_AchievementTips.AddNewAchievement), false);
         }
 
         /// <summary>
         /// Back closes the store if it is open. Otherwise the first press shows the quit hint, and
         /// a second press while that fade is still running leaves to the main scene. When
-        /// reviveCoin is 0x3e8, the screen exits right away.
+        /// reviveCoin is 1000, the screen exits right away.
         /// </summary>
         protected void OnKeyCodeBack()
         {
@@ -356,7 +356,7 @@ namespace SenceSystem
             {
                 this.m_StoreCanvas.TryHide();
             }
-            else if ((PlayerData.instance.missionData.reviveCoin == 0x3e8) || this.m_PrepareSenceQuitAlpha.enabled)
+            else if ((PlayerData.instance.missionData.reviveCoin == 1000) || this.m_PrepareSenceQuitAlpha.enabled)
             {
                 Application.LoadLevel(Globe.s_MainSence);
             }
@@ -412,7 +412,7 @@ namespace SenceSystem
             UIEventListener.Get(GameObject.Find("Button_Hp")).onClick = new UIEventListener.VoidDelegate(this.TouchEvent);
             UIEventListener.Get(GameObject.Find("Button_Attspe")).onClick = new UIEventListener.VoidDelegate(this.TouchEvent);
             UIEventListener.Get(GameObject.Find("Button_Def")).onClick = new UIEventListener.VoidDelegate(this.TouchEvent);
-            this.m_PrepareSenceQuit = GameObject.Find("PrepareSenceQuit").GetComponent<UILabel>();
+            this.m_PrepareSenceQuit = GameObject.Find(kPrepareSenceQuit).GetComponent<UILabel>();
             this.m_PrepareSenceQuit.text = Globe.g_GlobeInformation[12][0];
             this.m_PrepareSenceQuitAlpha = this.m_PrepareSenceQuit.GetComponent<TweenAlpha>();
             PlayerData.MissionData missionData = PlayerData.instance.missionData;
@@ -453,10 +453,10 @@ namespace SenceSystem
             {
                 this.m_LastAuraLv[j] = this.m_AuraLevel[j];
             }
-            this.m_nBuffCoin = 500 + (this.m_nPayNumBuff * 500);
+            this.m_nBuffCoin = kPayBuffCoin + (this.m_nPayNumBuff * kIncPayBuffCoin);
             // A party member costs 100 per minCharacters. With minCharacters 3, the next member
             // costs 300.
-            this.m_nCharacterCoin = 100 + ((missionData.minCharacters - 1) * 100);
+            this.m_nCharacterCoin = kBaseCharacterCoin + ((missionData.minCharacters - 1) * kIncCharacterCoin);
             this.m_StoreCanvas = GameObject.Find(Globe.s_StorePage).GetComponent<StoreCanvas>();
             // The store calls back here so the coin label reflects any coins bought.
             this.m_StoreCanvas.m_PayCompleted = new StoreCanvas.IntDelegate(this.PayCompleted);
@@ -467,12 +467,12 @@ namespace SenceSystem
         protected override void TouchEvent(GameObject btn)
         {
             PlayerData instance = PlayerData.instance;
-            int nSound = 0x36;
+            int nSound = 54;
             switch (btn.name)
             {
                 case "Button_AddHunter":
                 {
-                    nSound = 0x38;
+                    nSound = 56;
                     if ((instance.coin - this.m_nPayCoin) < this.m_nCharacterCoin)
                     {
                         int num3 = this.m_nCharacterCoin - (instance.coin - this.m_nPayCoin);
@@ -490,7 +490,7 @@ namespace SenceSystem
                     }
                     instance.missionData.minCharacters++;
                     instance.missionData.isOneCharacter = false;
-                    this.m_nCharacterCoin = 100 + ((instance.missionData.minCharacters - 1) * 100);
+                    this.m_nCharacterCoin = kBaseCharacterCoin + ((instance.missionData.minCharacters - 1) * kIncCharacterCoin);
                     this.AddHunter();
                     this.ResetParty();
                     break;
@@ -508,7 +508,7 @@ namespace SenceSystem
                 case "Button_Att":
                     if (this.PayBuff(0))
                     {
-                        nSound = 0x38;
+                        nSound = 56;
                     }
                     else
                     {
@@ -519,7 +519,7 @@ namespace SenceSystem
                 case "Button_Spe":
                     if (this.PayBuff(4))
                     {
-                        nSound = 0x38;
+                        nSound = 56;
                     }
                     else
                     {
@@ -530,7 +530,7 @@ namespace SenceSystem
                 case "Button_Hp":
                     if (this.PayBuff(3))
                     {
-                        nSound = 0x38;
+                        nSound = 56;
                     }
                     else
                     {
@@ -541,7 +541,7 @@ namespace SenceSystem
                 case "Button_Def":
                     if (this.PayBuff(2))
                     {
-                        nSound = 0x38;
+                        nSound = 56;
                     }
                     else
                     {
@@ -552,7 +552,7 @@ namespace SenceSystem
                 case "Button_Attspe":
                     if (this.PayBuff(1))
                     {
-                        nSound = 0x38;
+                        nSound = 56;
                     }
                     else
                     {
@@ -564,7 +564,7 @@ namespace SenceSystem
                 {
                     // Skipping a mission costs 250 times the current mission number. At mission 4
                     // that is 1000 coins.
-                    int num = 250 * instance.missionData.missionNums;
+                    int num = kPayMissionCoin * instance.missionData.missionNums;
                     if ((instance.coin - this.m_nPayCoin) < num)
                     {
                         int num2 = num - (instance.coin - this.m_nPayCoin);
@@ -573,7 +573,7 @@ namespace SenceSystem
                         // sound plays.
                         return;
                     }
-                    nSound = 0x39;
+                    nSound = 57;
                     this.m_nPayCoin += num;
                     instance.missionData.missionNums++;
                     break;
@@ -628,9 +628,9 @@ namespace SenceSystem
                 if (m < str3.Length)
                 {
                     component.alpha = 1f;
-                    // Top-mission digit sprites are named by a numeric offset of 0xa4 plus the
+                    // Top-mission digit sprites are named by a numeric offset of 164 plus the
                     // digit.
-                    component.spriteName = string.Empty + (0xa4 + int.Parse(str3.Substring(m, 1)));
+                    component.spriteName = string.Empty + (164 + int.Parse(str3.Substring(m, 1)));
                 }
                 else
                 {
@@ -644,15 +644,15 @@ namespace SenceSystem
                 if (n < str.Length)
                 {
                     gameObject.SetActive(true);
-                    // Kill digit sprites are named by an offset of 0x12 plus the digit.
-                    gameObject.GetComponent<UISprite>().spriteName = string.Empty + (0x12 + int.Parse(str.Substring(n, 1)));
+                    // Kill digit sprites are named by an offset of 18 plus the digit.
+                    gameObject.GetComponent<UISprite>().spriteName = string.Empty + (18 + int.Parse(str.Substring(n, 1)));
                 }
                 else
                 {
                     gameObject.SetActive(false);
                 }
             }
-            this.m_StateBuffCoin.GetChild(0).GetComponent<UILabel>().text = string.Empty + (instance.missionData.missionNums * 250);
+            this.m_StateBuffCoin.GetChild(0).GetComponent<UILabel>().text = string.Empty + (instance.missionData.missionNums * kPayMissionCoin);
             this.m_AddHeroCoin.text = string.Empty + this.m_nCharacterCoin;
             for (int num6 = 1; num6 < this.m_StateBuffCoin.childCount; num6++)
             {
@@ -678,12 +678,12 @@ namespace SenceSystem
                         sprite3 = transform5.GetChild(num8).GetComponent<UISprite>();
                         sprite3.alpha = (num8 < this.m_AuraLevel[num7]) ? 1f : 0f;
                     }
-                    sprite3 = transform5.GetChild(3).GetComponent<UISprite>();
+                    sprite3 = transform5.GetChild(kBuffTweenRotate).GetComponent<UISprite>();
                     sprite3.alpha = (this.m_AuraLevel[num7] == 3) ? 1f : 0f;
                     if (this.m_AuraLevel[num7] > this.m_LastAuraLv[num7])
                     {
                         this.m_LastAuraLv[num7] = this.m_AuraLevel[num7];
-                        TweenAlpha alpha = transform5.GetChild(4).GetComponent<TweenAlpha>();
+                        TweenAlpha alpha = transform5.GetChild(kBuffTweenAlpha).GetComponent<TweenAlpha>();
                         alpha.tweenFactor = 0f;
                         alpha.PlayForward();
                     }
@@ -694,7 +694,7 @@ namespace SenceSystem
             {
                 this.m_PayMissionBtn.isEnabled = false;
             }
-            else if ((instance.coin - this.m_nPayCoin) < (250 * instance.missionData.missionNums))
+            else if ((instance.coin - this.m_nPayCoin) < (kPayMissionCoin * instance.missionData.missionNums))
             {
                 this.m_PayMissionBtn.isEnabled = Globe.s_bPayEnabled;
             }
