@@ -29,7 +29,7 @@ public class CharacterPage : BasePage {
 		public const string kAura = "AuraButton";
 		public const string kShop = "ShopButton";
 		public const string kOptions = "OptionsButton";
-		public const string kUnlcokCharacter = "UnlcokCharacterBtn";
+		public const string kUnlockCharacter = "UnlcokCharacterBtn";
 		public const string kUpgradeCharacter = "UpgradeCharacterBtn";
 	}
 
@@ -79,7 +79,7 @@ public class CharacterPage : BasePage {
 	protected UIButton m_PlayButton = null;
 	protected UIButton m_IntroductionButton = null;
 	protected UIButton m_UpgradeCharacterBtn = null;
-	protected UIButton m_UnlcokCharacterBtn = null;
+	protected UIButton m_UnlockCharacterBtn = null;
 	
 	/// <summary>
 	/// Every GameObject.Find here needs the named object to be active in the scene, or the
@@ -99,7 +99,7 @@ public class CharacterPage : BasePage {
 		m_PlayButton = GameObject.Find(Button.kPlay).GetComponent<UIButton>();
 		m_IntroductionButton = GameObject.Find(Button.kIntroduction).GetComponent<UIButton>();
 		m_UpgradeCharacterBtn = GameObject.Find(Button.kUpgradeCharacter).GetComponent<UIButton>();
-		m_UnlcokCharacterBtn = GameObject.Find(Button.kUnlcokCharacter).GetComponent<UIButton>();
+		m_UnlockCharacterBtn = GameObject.Find(Button.kUnlockCharacter).GetComponent<UIButton>();
 
 		Object oEffect = Common.RezManager.instance.LoadResource(kUpgradeCharacterEffect, typeof(GameObject));
 		GameObject goEffect = Instantiate(oEffect) as GameObject;
@@ -241,7 +241,7 @@ public class CharacterPage : BasePage {
 			nSound = 55;
 			UpgradeCharacter();
 			break;
-		case Button.kUnlcokCharacter:
+		case Button.kUnlockCharacter:
 			UnlockCharacter();
 			break;
 		}
@@ -277,7 +277,7 @@ public class CharacterPage : BasePage {
 	/// </summary>
 	protected void ActiveCharacter (bool bActive) {
 		m_PlayButton.gameObject.SetActive(bActive);
-		m_UnlcokCharacterBtn.gameObject.SetActive(!bActive);
+		m_UnlockCharacterBtn.gameObject.SetActive(!bActive);
 	}
 
 	/// <summary>
@@ -308,9 +308,9 @@ public class CharacterPage : BasePage {
 			if (PlayerData.instance.coin < avatarAttribute[17]) {
 				// If the player cannot afford the unlock, the button stays usable only when
 				// purchasing is enabled, since pressing it then opens the store.
-				m_UnlcokCharacterBtn.isEnabled = Common.Globe.s_bPayEnabled;
+				m_UnlockCharacterBtn.isEnabled = Common.Globe.s_bPayEnabled;
 			} else {
-				m_UnlcokCharacterBtn.isEnabled = true;
+				m_UnlockCharacterBtn.isEnabled = true;
 			}
 			ActiveCharacter(false);
 		} else {

@@ -29,7 +29,7 @@ namespace SenceSystem
         private Transform m_StateBuffCoin;
         private Transform m_StateBuff;
         private Transform m_BuffTransform;
-        private Transform m_CanvasHunetr;
+        private Transform m_CanvasHunter;
         protected int m_nAppearAnimation;
         protected int m_nBuffCoin;
         protected int m_nCharacterCoin;
@@ -83,7 +83,7 @@ namespace SenceSystem
             if (obj2 != null)
             {
                 GameObject obj3 = UnityEngine.Object.Instantiate(obj2) as GameObject;
-                obj3.transform.parent = this.m_CanvasHunetr.transform;
+                obj3.transform.parent = this.m_CanvasHunter.transform;
                 obj3.transform.localPosition = Vector3.zero;
                 obj3.transform.localScale = Vector3.one;
                 obj3.GetComponent<Animator>().Play("Right");
@@ -198,7 +198,7 @@ namespace SenceSystem
                     {
                         UnityEngine.Object obj2 = RezManager.instance.LoadResource(kBuffMoveEffect, typeof(GameObject));
                         this.m_BuffMoveEffect = UnityEngine.Object.Instantiate(obj2) as GameObject;
-                        this.m_BuffMoveEffect.transform.position = this.m_CanvasHunetr.position + new Vector3(0f, 0.15f, 0f);
+                        this.m_BuffMoveEffect.transform.position = this.m_CanvasHunter.position + new Vector3(0f, 0.15f, 0f);
                     }
                     else
                     {
@@ -289,7 +289,7 @@ namespace SenceSystem
             // Lays the members out right to left at 0.6 spacing, starting from a right offset.
             // With 5 children the offset is 2*0.6 + 0.5*0.6 = 1.5. With fewer than 2 children the
             // offset stays 0.
-            int num = this.m_CanvasHunetr.childCount;
+            int num = this.m_CanvasHunter.childCount;
             float num2 = 0f;
             if ((num >> 1) > 0)
             {
@@ -298,7 +298,7 @@ namespace SenceSystem
             PlayerData.MissionData missionData = PlayerData.instance.missionData;
             for (int i = 0; i < num; i++)
             {
-                Transform child = this.m_CanvasHunetr.GetChild(i);
+                Transform child = this.m_CanvasHunter.GetChild(i);
                 child.localPosition = new Vector3(num2 - (i * kCharacterSpace), 0f, 0f);
                 SpriteRenderer componentInChildren = child.gameObject.GetComponentInChildren<SpriteRenderer>();
                 if (componentInChildren != null)
@@ -421,7 +421,7 @@ namespace SenceSystem
                 // Button_Def is hidden when missionNums is 0.
                 GameObject.Find("Button_Def").SetActive(false);
             }
-            this.m_CanvasHunetr = GameObject.Find("Canvas_hunter").transform;
+            this.m_CanvasHunter = GameObject.Find("Canvas_hunter").transform;
             this.m_BuffTransform = GameObject.Find("BuffButton").transform;
             this.m_StateCoin = GameObject.Find("State_Coin").GetComponent<UILabel>();
             this.m_StateCharacterNums = GameObject.Find("State_Characters").GetComponent<UILabel>();
@@ -484,7 +484,7 @@ namespace SenceSystem
                     this.m_nPayCoin += this.m_nCharacterCoin;
                     // Marks the slot at the old minCharacters index for the appear effect, but
                     // only when the child count differs from that value.
-                    if (this.m_CanvasHunetr.childCount != instance.missionData.minCharacters)
+                    if (this.m_CanvasHunter.childCount != instance.missionData.minCharacters)
                     {
                         this.m_nAppearAnimation = instance.missionData.minCharacters;
                     }
