@@ -78,24 +78,24 @@ namespace SenceSystem
 
         protected void CreateHunterPrefabs(int nIdentity)
         {
-            int[] numArray = Globe.g_AvatarAttributes[nIdentity];
-            UnityEngine.Object obj2 = RezManager.instance.LoadResource("Z-Prefabs/avatar/Debut/Debut" + numArray[9], typeof(GameObject));
-            if (obj2 != null)
+            int[] avatarAttribute = Globe.g_AvatarAttributes[nIdentity];
+            UnityEngine.Object oDebut = RezManager.instance.LoadResource("Z-Prefabs/avatar/Debut/Debut" + avatarAttribute[9], typeof(GameObject));
+            if (oDebut != null)
             {
-                GameObject obj3 = UnityEngine.Object.Instantiate(obj2) as GameObject;
-                obj3.transform.parent = this.m_CanvasHunter.transform;
-                obj3.transform.localPosition = Vector3.zero;
-                obj3.transform.localScale = Vector3.one;
-                obj3.GetComponent<Animator>().Play("Right");
+                GameObject goDebut = UnityEngine.Object.Instantiate(oDebut) as GameObject;
+                goDebut.transform.parent = this.m_CanvasHunter.transform;
+                goDebut.transform.localPosition = Vector3.zero;
+                goDebut.transform.localScale = Vector3.one;
+                goDebut.GetComponent<Animator>().Play("Right");
                 // Aura types are 1-based in attribute 11, hence the -1 when indexing the prefab
                 // table.
-                string kAuraPrefab = SnakeSence.Context.s_PlayerAuraPrefabFile[numArray[11] - 1];
-                UnityEngine.Object obj4 = RezManager.instance.LoadResource(kAuraPrefab, typeof(GameObject));
-                if (obj4 != null)
+                string szAuraPrefab = SnakeSence.Context.s_PlayerAuraPrefabFile[avatarAttribute[11] - 1];
+                UnityEngine.Object oAura = RezManager.instance.LoadResource(szAuraPrefab, typeof(GameObject));
+                if (oAura != null)
                 {
-                    GameObject go = UnityEngine.Object.Instantiate(obj4) as GameObject;
+                    GameObject go = UnityEngine.Object.Instantiate(oAura) as GameObject;
                     go.name = "aura";
-                    go.transform.parent = obj3.transform;
+                    go.transform.parent = goDebut.transform;
                     go.transform.localPosition = Vector3.zero;
                     go.transform.localScale = Vector3.one;
                     // This walks every transform under this screen, not only the new avatar, so
@@ -139,8 +139,8 @@ namespace SenceSystem
             {
                 // The store is opened with just the shortfall. With 600 coins, 300 queued and a
                 // price of 500, it asks for 500 - 300 = 200.
-                int num2 = this.m_nBuffCoin - (instance.coin - this.m_nPayCoin);
-                this.m_StoreCanvas.Show(num2);
+                int nShortfall = this.m_nBuffCoin - (instance.coin - this.m_nPayCoin);
+                this.m_StoreCanvas.Show(nShortfall);
                 return false;
             }
             this.m_nPayCoin += this.m_nBuffCoin;
@@ -196,8 +196,8 @@ namespace SenceSystem
                     // toggles.
                     if (this.m_BuffMoveEffect == null)
                     {
-                        UnityEngine.Object obj2 = RezManager.instance.LoadResource(kBuffMoveEffect, typeof(GameObject));
-                        this.m_BuffMoveEffect = UnityEngine.Object.Instantiate(obj2) as GameObject;
+                        UnityEngine.Object oEffect = RezManager.instance.LoadResource(kBuffMoveEffect, typeof(GameObject));
+                        this.m_BuffMoveEffect = UnityEngine.Object.Instantiate(oEffect) as GameObject;
                         this.m_BuffMoveEffect.transform.position = this.m_CanvasHunter.position + new Vector3(0f, 0.15f, 0f);
                     }
                     else
@@ -216,11 +216,11 @@ namespace SenceSystem
         {
             // Keeps the previous levels so that only the auras that went up after this change get
             // a tip animation.
-            int[] numArray = new int[this.m_AuraLevel.Length];
+            int[] lastAuraLevel = new int[this.m_AuraLevel.Length];
             PlayerData instance = PlayerData.instance;
             for (int i = 0; i < this.m_AuraLevel.Length; i++)
             {
-                numArray[i] = this.m_AuraLevel[i];
+                lastAuraLevel[i] = this.m_AuraLevel[i];
                 this.m_AuraLevel[i] = 0;
             }
             // Scans the party for runs of neighbours that share attribute 11. A run of n members
@@ -229,31 +229,31 @@ namespace SenceSystem
             int index = 0;
             while (index < instance.missionData.characterList.Count)
             {
-                int[] numArray2 = Globe.g_AvatarAttributes[instance.missionData.characterList[index]];
-                int num3 = numArray2[11];
-                int num4 = 0;
+                int[] avatarAttribute = Globe.g_AvatarAttributes[instance.missionData.characterList[index]];
+                int nAuraType = avatarAttribute[11];
+                int nLevel = 0;
                 for (int k = index + 1; k < instance.missionData.characterList.Count; k++)
                 {
-                    numArray2 = Globe.g_AvatarAttributes[instance.missionData.characterList[k]];
-                    if (numArray2[11] != num3)
+                    avatarAttribute = Globe.g_AvatarAttributes[instance.missionData.characterList[k]];
+                    if (avatarAttribute[11] != nAuraType)
                     {
                         break;
                     }
-                    num4++;
+                    nLevel++;
                 }
                 // A lone member adds no level, so the scan moves on one step. Otherwise it jumps
                 // past the whole run so that no run is counted twice.
-                if (num4 == 0)
+                if (nLevel == 0)
                 {
                     index++;
                 }
                 else
                 {
-                    if (num4 > this.m_AuraLevel[num3 - 1])
+                    if (nLevel > this.m_AuraLevel[nAuraType - 1])
                     {
-                        this.m_AuraLevel[num3 - 1] = num4;
+                        this.m_AuraLevel[nAuraType - 1] = nLevel;
                     }
-                    index += num4 + 1;
+                    index += nLevel + 1;
                 }
             }
             // A bought buff sets its aura to level 3, which overrides any party run. Only the
@@ -271,7 +271,7 @@ namespace SenceSystem
             {
                 for (int m = 0; m < this.m_AuraLevel.Length; m++)
                 {
-                    if (this.m_AuraLevel[m] > numArray[m])
+                    if (this.m_AuraLevel[m] > lastAuraLevel[m])
                     {
                         // The tip shows level times buffEffect as a percent. For example, level 3
                         // with an effect of 5 shows "15%".
@@ -289,17 +289,17 @@ namespace SenceSystem
             // Lays the members out right to left at 0.6 spacing, starting from a right offset.
             // With 5 children the offset is 2*0.6 + 0.5*0.6 = 1.5. With fewer than 2 children the
             // offset stays 0.
-            int num = this.m_CanvasHunter.childCount;
-            float num2 = 0f;
-            if ((num >> 1) > 0)
+            int nCount = this.m_CanvasHunter.childCount;
+            float fOffset = 0f;
+            if ((nCount >> 1) > 0)
             {
-                num2 = ((num >> 1) * kCharacterSpace) + (((num % 2) * 0.5f) * kCharacterSpace);
+                fOffset = ((nCount >> 1) * kCharacterSpace) + (((nCount % 2) * 0.5f) * kCharacterSpace);
             }
             PlayerData.MissionData missionData = PlayerData.instance.missionData;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < nCount; i++)
             {
                 Transform child = this.m_CanvasHunter.GetChild(i);
-                child.localPosition = new Vector3(num2 - (i * kCharacterSpace), 0f, 0f);
+                child.localPosition = new Vector3(fOffset - (i * kCharacterSpace), 0f, 0f);
                 SpriteRenderer componentInChildren = child.gameObject.GetComponentInChildren<SpriteRenderer>();
                 if (componentInChildren != null)
                 {
@@ -313,13 +313,13 @@ namespace SenceSystem
                 // is then reset so that later layouts don't replay it.
                 if (i == this.m_nAppearAnimation)
                 {
-                    UnityEngine.Object obj2 = RezManager.instance.LoadResource(kAppearAnimation, typeof(GameObject));
-                    if (obj2 != null)
+                    UnityEngine.Object oAppear = RezManager.instance.LoadResource(kAppearAnimation, typeof(GameObject));
+                    if (oAppear != null)
                     {
-                        GameObject obj3 = UnityEngine.Object.Instantiate(obj2) as GameObject;
-                        obj3.transform.parent = child;
-                        obj3.transform.localPosition = Vector3.zero;
-                        obj3.transform.localScale = Vector3.one;
+                        GameObject goAppear = UnityEngine.Object.Instantiate(oAppear) as GameObject;
+                        goAppear.transform.parent = child;
+                        goAppear.transform.localPosition = Vector3.zero;
+                        goAppear.transform.localScale = Vector3.one;
                     }
                 }
             }
@@ -475,8 +475,8 @@ namespace SenceSystem
                     nSound = 56;
                     if ((instance.coin - this.m_nPayCoin) < this.m_nCharacterCoin)
                     {
-                        int num3 = this.m_nCharacterCoin - (instance.coin - this.m_nPayCoin);
-                        this.m_StoreCanvas.Show(num3);
+                        int nShortfall = this.m_nCharacterCoin - (instance.coin - this.m_nPayCoin);
+                        this.m_StoreCanvas.Show(nShortfall);
                         break;
                     }
                     // Spend is queued before minCharacters increases, because the next price and
@@ -564,17 +564,17 @@ namespace SenceSystem
                 {
                     // Skipping a mission costs 250 times the current mission number. At mission 4
                     // that is 1000 coins.
-                    int num = kPayMissionCoin * instance.missionData.missionNums;
-                    if ((instance.coin - this.m_nPayCoin) < num)
+                    int nMissionCoin = kPayMissionCoin * instance.missionData.missionNums;
+                    if ((instance.coin - this.m_nPayCoin) < nMissionCoin)
                     {
-                        int num2 = num - (instance.coin - this.m_nPayCoin);
-                        this.m_StoreCanvas.Show(num2);
+                        int nShortfall = nMissionCoin - (instance.coin - this.m_nPayCoin);
+                        this.m_StoreCanvas.Show(nShortfall);
                         // Returns here rather than breaking, so the state is not refreshed and no
                         // sound plays.
                         return;
                     }
                     nSound = 57;
-                    this.m_nPayCoin += num;
+                    this.m_nPayCoin += nMissionCoin;
                     instance.missionData.missionNums++;
                     break;
                 }
@@ -596,56 +596,56 @@ namespace SenceSystem
             GameObject gameObject = null;
             // The background cycles through s_SpaceIdentity by mission number, from mission 1.
             // Mission 0 shows the same background as mission 1.
-            int index = SnakeSence.Context.s_SpaceIdentity[Math.Max(instance.missionData.missionNums - 1, 0) % SnakeSence.Context.s_SpaceIdentity.Length];
+            int nBackground = SnakeSence.Context.s_SpaceIdentity[Math.Max(instance.missionData.missionNums - 1, 0) % SnakeSence.Context.s_SpaceIdentity.Length];
             gameObject = GameObject.Find("canvas_bg");
             foreach (UITexture texture in gameObject.GetComponentsInChildren<UITexture>())
             {
-                texture.mainTexture = RezManager.instance.LoadResource("Z-Texture/BG_PIC" + index, typeof(Texture)) as Texture;
+                texture.mainTexture = RezManager.instance.LoadResource("Z-Texture/BG_PIC" + nBackground, typeof(Texture)) as Texture;
             }
             this.m_StateCoin.text = string.Empty + (instance.coin - this.m_nPayCoin);
             this.m_StateCharacterNums.text = string.Empty + instance.missionData.characterList.Count + " / " + PlayerData.instance.missionData.numCharacters;
-            string str2 = string.Empty + instance.missionData.missionNums;
+            string szMission = string.Empty + instance.missionData.missionNums;
             // Each decimal digit gets its own sprite child. Unused children are hidden, and digits
             // beyond the child count are dropped.
             for (int k = 0; k < this.m_StateMission.childCount; k++)
             {
                 Transform child = this.m_StateMission.GetChild(k);
-                if (k < str2.Length)
+                if (k < szMission.Length)
                 {
                     child.gameObject.SetActive(true);
-                    child.GetComponent<UISprite>().spriteName = str2.Substring(k, 1);
+                    child.GetComponent<UISprite>().spriteName = szMission.Substring(k, 1);
                 }
                 else
                 {
                     child.gameObject.SetActive(false);
                 }
             }
-            string str3 = string.Empty + (instance.maxMissionComplete + 1);
+            string szTopMission = string.Empty + (instance.maxMissionComplete + 1);
             for (int m = 0; m < this.m_StateTopMission.childCount; m++)
             {
-                Transform transform3 = this.m_StateTopMission.GetChild(m);
-                UISprite component = transform3.GetComponent<UISprite>();
-                if (m < str3.Length)
+                Transform child = this.m_StateTopMission.GetChild(m);
+                UISprite component = child.GetComponent<UISprite>();
+                if (m < szTopMission.Length)
                 {
                     component.alpha = 1f;
                     // Top-mission digit sprites are named by a numeric offset of 164 plus the
                     // digit.
-                    component.spriteName = string.Empty + (164 + int.Parse(str3.Substring(m, 1)));
+                    component.spriteName = string.Empty + (164 + int.Parse(szTopMission.Substring(m, 1)));
                 }
                 else
                 {
                     component.alpha = 0f;
                 }
             }
-            string str = string.Empty + instance.missionData.kills;
+            string szKills = string.Empty + instance.missionData.kills;
             for (int n = 0; n < this.m_StateKills.childCount; n++)
             {
                 gameObject = this.m_StateKills.GetChild(n).gameObject;
-                if (n < str.Length)
+                if (n < szKills.Length)
                 {
                     gameObject.SetActive(true);
                     // Kill digit sprites are named by an offset of 18 plus the digit.
-                    gameObject.GetComponent<UISprite>().spriteName = string.Empty + (18 + int.Parse(str.Substring(n, 1)));
+                    gameObject.GetComponent<UISprite>().spriteName = string.Empty + (18 + int.Parse(szKills.Substring(n, 1)));
                 }
                 else
                 {
@@ -654,36 +654,36 @@ namespace SenceSystem
             }
             this.m_StateBuffCoin.GetChild(0).GetComponent<UILabel>().text = string.Empty + (instance.missionData.missionNums * kPayMissionCoin);
             this.m_AddHeroCoin.text = string.Empty + this.m_nCharacterCoin;
-            for (int num6 = 1; num6 < this.m_StateBuffCoin.childCount; num6++)
+            for (int i = 1; i < this.m_StateBuffCoin.childCount; i++)
             {
-                this.m_StateBuffCoin.GetChild(num6).GetComponent<UILabel>().text = string.Empty + this.m_nBuffCoin;
+                this.m_StateBuffCoin.GetChild(i).GetComponent<UILabel>().text = string.Empty + this.m_nBuffCoin;
             }
-            for (int num7 = 0; num7 < this.m_AuraLevel.Length; num7++)
+            for (int i = 0; i < this.m_AuraLevel.Length; i++)
             {
-                Transform transform5 = this.m_StateBuff.GetChild(num7);
-                UISprite sprite2 = transform5.GetComponent<UISprite>();
-                UISprite sprite3 = null;
-                if (this.m_AuraLevel[num7] == 0)
+                Transform buff = this.m_StateBuff.GetChild(i);
+                UISprite buffSprite = buff.GetComponent<UISprite>();
+                UISprite pip = null;
+                if (this.m_AuraLevel[i] == 0)
                 {
-                    sprite2.alpha = 0f;
+                    buffSprite.alpha = 0f;
                 }
                 else
                 {
-                    sprite2.alpha = 1f;
+                    buffSprite.alpha = 1f;
                     // The first three children are pips for levels 1 to 3. Child 3 shows only at
                     // level 3. Child 4 flashes once each time the level rises above the highest
                     // level shown so far.
-                    for (int num8 = 0; num8 < 3; num8++)
+                    for (int j = 0; j < 3; j++)
                     {
-                        sprite3 = transform5.GetChild(num8).GetComponent<UISprite>();
-                        sprite3.alpha = (num8 < this.m_AuraLevel[num7]) ? 1f : 0f;
+                        pip = buff.GetChild(j).GetComponent<UISprite>();
+                        pip.alpha = (j < this.m_AuraLevel[i]) ? 1f : 0f;
                     }
-                    sprite3 = transform5.GetChild(kBuffTweenRotate).GetComponent<UISprite>();
-                    sprite3.alpha = (this.m_AuraLevel[num7] == 3) ? 1f : 0f;
-                    if (this.m_AuraLevel[num7] > this.m_LastAuraLv[num7])
+                    pip = buff.GetChild(kBuffTweenRotate).GetComponent<UISprite>();
+                    pip.alpha = (this.m_AuraLevel[i] == 3) ? 1f : 0f;
+                    if (this.m_AuraLevel[i] > this.m_LastAuraLv[i])
                     {
-                        this.m_LastAuraLv[num7] = this.m_AuraLevel[num7];
-                        TweenAlpha alpha = transform5.GetChild(kBuffTweenAlpha).GetComponent<TweenAlpha>();
+                        this.m_LastAuraLv[i] = this.m_AuraLevel[i];
+                        TweenAlpha alpha = buff.GetChild(kBuffTweenAlpha).GetComponent<TweenAlpha>();
                         alpha.tweenFactor = 0f;
                         alpha.PlayForward();
                     }
@@ -702,19 +702,19 @@ namespace SenceSystem
             {
                 this.m_PayMissionBtn.isEnabled = true;
             }
-            for (int num9 = 0; num9 < this.m_BuffButton.Length; num9++)
+            for (int i = 0; i < this.m_BuffButton.Length; i++)
             {
                 // Buttons for buffs already bought are left as they are, so they can always be
                 // tapped to refund.
-                if (!instance.missionData.payBuff[num9])
+                if (!instance.missionData.payBuff[i])
                 {
                     if ((instance.coin - this.m_nPayCoin) < this.m_nBuffCoin)
                     {
-                        this.m_BuffButton[num9].isEnabled = Globe.s_bPayEnabled;
+                        this.m_BuffButton[i].isEnabled = Globe.s_bPayEnabled;
                     }
                     else
                     {
-                        this.m_BuffButton[num9].isEnabled = true;
+                        this.m_BuffButton[i].isEnabled = true;
                     }
                 }
             }
