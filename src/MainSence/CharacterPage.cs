@@ -89,7 +89,7 @@ public class CharacterPage : BasePage {
 		m_nSelectCharacter = -1;
 
 		m_Background = GameObject.Find(kBackground).transform;
-		m_ExpBoxSprite = GameObject.Find(kExpBox).gameObject;
+		m_ExpBoxSprite = GameObject.Find(kExpBox);
 		m_CharacterName = GameObject.Find(CharacterCtrls.kName).GetComponent<UILabel>();
 		m_CharacterLockMsg = GameObject.Find(CharacterCtrls.kLockMsg).GetComponent<UILabel>();
 		m_GetCoinsLabel = GameObject.Find(kGetCoinsLabel).GetComponent<UILabel>();
@@ -297,7 +297,7 @@ public class CharacterPage : BasePage {
 		if (hunterData.block != 0) { // locked and to End
 			m_MaxLevel.alpha = 0;
 			m_CharacterLevel.gameObject.SetActive(false);
-			m_ExpBoxSprite.gameObject.SetActive(false);
+			m_ExpBoxSprite.SetActive(false);
 			m_CharacterExp.gameObject.SetActive(false);
 			m_UpgradeCharacterBtn.gameObject.SetActive(false);
 			m_CharacterLockMsg.alpha = 1;
@@ -316,7 +316,7 @@ public class CharacterPage : BasePage {
 		} else {
 			m_CharacterLockMsg.alpha = 0;
 			m_CharacterLevel.gameObject.SetActive(true);
-			m_ExpBoxSprite.gameObject.SetActive(true);
+			m_ExpBoxSprite.SetActive(true);
 			m_CharacterExp.gameObject.SetActive(true);
 			// find max identity
 			for (int i = 0; i < hunterData.level; i++) {

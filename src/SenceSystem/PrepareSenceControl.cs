@@ -83,7 +83,7 @@ namespace SenceSystem
             if (oDebut != null)
             {
                 GameObject goDebut = UnityEngine.Object.Instantiate(oDebut) as GameObject;
-                goDebut.transform.parent = this.m_CanvasHunter.transform;
+                goDebut.transform.parent = this.m_CanvasHunter;
                 goDebut.transform.localPosition = Vector3.zero;
                 goDebut.transform.localScale = Vector3.one;
                 goDebut.GetComponent<Animator>().Play("Right");

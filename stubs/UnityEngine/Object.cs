@@ -45,10 +45,6 @@ public class GameObject : Object {
 		}
 	}
 
-	public GameObject gameObject {
-		get {return this;}
-	}
-
 	public Transform transform {
 		get {return (Transform)m_Components[0];}
 	}
